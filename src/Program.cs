@@ -14,6 +14,7 @@ namespace Red_Ring_Of_Death
         {
             using(Game1 game = new Game1())
             {
+                game.Components.Add(new VirtualGamePad(game));
                 game.Run();
             }
         }

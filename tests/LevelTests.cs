@@ -1,0 +1,87 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using TileEngine;
+using Xunit;
+
+namespace Red_Ring_Of_Death.Tests
+{
+    [Collection("Game")]
+    public class LevelTests
+    {
+        readonly GameFixture game;
+
+        public LevelTests(GameFixture fixture)
+        {
+            game = fixture;
+        }
+
+        static Vector2 cellOf(string code)
+        {
+            for (int x = 0; x < 900; x++)
+                for (int y = 0; y < 60; y++)
+                    if (TileMap.CellCodeValue(x, y) == code)
+                        return new Vector2(x, y);
+            throw new Xunit.Sdk.XunitException("no " + code);
+        }
+
+        static Vector2 pixelsOf(Vector2 cell)
+        {
+            return cell * Tile.Width;
+        }
+
+        void runUntil(System.Func<bool> done)
+        {
+            for (int i = 0; i < 600 && !done(); i++)
+                game.Frames(1);
+            Assert.True(done());
+        }
+
+        [Fact]
+        public void LevelOnePassesTheCheckpointEndsInTheTallyAndAContinuesToLevelTwo()
+        {
+            game.Show(new GameplayScreen(true));
+            Assert.Equal(1, LevelManager.CurrentLevel);
+            Assert.False(LevelManager.CheckpointReached);
+
+            LevelManager.player.WorldLocation = pixelsOf(cellOf("CHECK")) - new Vector2(96, 0);
+            runUntil(() => LevelManager.CheckpointReached);
+
+            LevelManager.player.WorldLocation = pixelsOf(cellOf("WIN")) - new Vector2(48, 0);
+            runUntil(() => LevelManager.player.Win);
+            int scoreBefore = LevelManager.Score;
+            game.WaitFor<EndGamePlayScreen>();
+            Assert.True(LevelManager.Score > scoreBefore);
+
+            game.Press(Keys.Space);
+            game.WaitFor<GameplayScreen>();
+            Assert.Equal(2, LevelManager.CurrentLevel);
+            Assert.False(LevelManager.CheckpointReached);
+        }
+
+        [Fact]
+        public void ADeathAfterTheCheckpointCostsALifeAndRestartsAtCheck()
+        {
+            GameplayScreen first = game.Show(new GameplayScreen(true));
+            int lives = LevelManager.CurrentLives;
+            LevelManager.player.WorldLocation = pixelsOf(cellOf("CHECK")) + new Vector2(48, 0);
+            runUntil(() => LevelManager.CheckpointReached);
+
+            LevelManager.player.Kill();
+            runUntil(() => game.Top<GameplayScreen>() != null && game.Top<GameplayScreen>() != first);
+
+            Assert.Equal(lives - 1, LevelManager.CurrentLives);
+            Assert.Equal(cellOf("CHECK").X, TileMap.GetCellByPixelX((int)LevelManager.player.WorldLocation.X));
+            Assert.True(LevelManager.player.Enabled);
+        }
+
+        [Fact]
+        public void TheTankFallsIntoAGapAndDiesOnTheLethalCells()
+        {
+            game.Show(new GameplayScreen(true));
+            Vector2 gap = cellOf("LETHAL");
+            LevelManager.player.WorldLocation = new Vector2(gap.X * Tile.Width - 4, (gap.Y - 4) * Tile.Height);
+
+            runUntil(() => !LevelManager.player.Enabled);
+        }
+    }
+}

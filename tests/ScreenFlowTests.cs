@@ -1,0 +1,97 @@
+using System.Reflection;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace Red_Ring_Of_Death.Tests
+{
+    [Collection("Game")]
+    public class ScreenFlowTests
+    {
+        readonly GameFixture game;
+
+        public ScreenFlowTests(GameFixture fixture)
+        {
+            game = fixture;
+        }
+
+        MainMenuScreen toMainMenu()
+        {
+            game.Show(new IntroScreen());
+            game.Press(Keys.Enter);
+            return game.WaitFor<MainMenuScreen>();
+        }
+
+        void select(int downs)
+        {
+            for (int i = 0; i < downs; i++)
+                game.Press(Keys.Down);
+            game.Press(Keys.Enter);
+        }
+
+        [Fact]
+        public void EveryMenuEntryOpensItsScreenAndBReturnsToTheMainMenu()
+        {
+            toMainMenu();
+
+            select(1);
+            game.WaitFor<HighScoreScreen>();
+            game.Press(Keys.B);
+            game.WaitFor<MainMenuScreen>();
+
+            select(2);
+            game.WaitFor<OptionsScreen>();
+            game.Press(Keys.B);
+            game.WaitFor<MainMenuScreen>();
+
+            select(3);
+            ControlsScreen controls = game.WaitFor<ControlsScreen>();
+            FieldInfo showControls = typeof(ControlsScreen).GetField("showControls", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.True((bool)showControls.GetValue(controls));
+            game.Press(Keys.Y);
+            Assert.False((bool)showControls.GetValue(controls));
+            game.Press(Keys.Y);
+            Assert.True((bool)showControls.GetValue(controls));
+            game.Press(Keys.B);
+            game.WaitFor<MainMenuScreen>();
+
+            // Up from the first entry wraps to Exit, and once more lands on Credits.
+            game.Press(Keys.Up);
+            game.Press(Keys.Up);
+            game.Press(Keys.Enter);
+            game.WaitFor<CreditsScreen>();
+            game.Press(Keys.B);
+            game.WaitFor<MainMenuScreen>();
+        }
+
+        [Fact]
+        public void PlayPausesOverTheFrozenLevelResumesAndGoesBackToTheMenu()
+        {
+            toMainMenu();
+
+            select(0);
+            GameplayScreen level = game.WaitFor<GameplayScreen>();
+            game.Frames(30);
+
+            game.Press(Keys.Escape);
+            game.WaitFor<PauseMenuScreen>();
+            Vector2 frozen = LevelManager.player.WorldLocation;
+            game.Frames(30);
+            Assert.Equal(frozen, LevelManager.player.WorldLocation);
+            Assert.Contains(level, game.Screens.GetScreens());
+            Assert.NotEqual(ScreenState.Hidden, level.ScreenState);
+
+            game.Press(Keys.Enter);
+            game.Frames(40);
+            Assert.Same(level, game.Top<GameplayScreen>());
+            Assert.True(level.IsActive);
+            Assert.NotEqual(frozen, LevelManager.player.WorldLocation);
+
+            game.Press(Keys.Escape);
+            game.WaitFor<PauseMenuScreen>();
+            select(1);
+            game.WaitFor<MainMenuScreen>();
+            Assert.DoesNotContain(level, game.Screens.GetScreens());
+        }
+    }
+}
