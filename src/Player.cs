@@ -262,8 +262,9 @@ namespace Red_Ring_Of_Death
             // overheat time right away.
             checkShieldOverheating(elapsed);
 
-            // Moves the camera horizontally only. Vertical camera motion is handled in
-            // repositionCamera.
+            // Moves the camera horizontally only, by the tank's movement of this frame. Vertical
+            // camera motion is handled in repositionCamera.
+            CameraMove = moveAmount;
             TileEngine.Camera.Move(new Vector2(CameraMove.X, 0));
         }
 

@@ -59,6 +59,19 @@ namespace Red_Ring_Of_Death.Tests
         }
 
         [Fact]
+        public void TheCameraFollowsTheTankAlongTheLevel()
+        {
+            game.Show(new GameplayScreen(true));
+            float screenX = Camera.WorldToScreen(LevelManager.player.WorldLocation).X;
+            float cameraX = Camera.Position.X;
+
+            game.Frames(60);
+
+            Assert.True(Camera.Position.X > cameraX + 200);
+            Assert.Equal(screenX, Camera.WorldToScreen(LevelManager.player.WorldLocation).X, 0);
+        }
+
+        [Fact]
         public void ADeathAfterTheCheckpointCostsALifeAndRestartsAtCheck()
         {
             GameplayScreen first = game.Show(new GameplayScreen(true));
