@@ -74,10 +74,10 @@ namespace Red_Ring_Of_Death
             //If we're over max speed, decelerate
             if (velocity.Length() > maxSpeed)   // what is the X/Y velocity the projectile is going
             {
-                // Adding 280 to X before rescaling to maxSpeed turns the direction toward positive
-                // X; (-1000, 0) becomes (-720, 0), then (-900, 0). Afterwards the length equals
-                // maxSpeed, so this runs once.
-                Vector2 deceleration = new Vector2(velocity.X + 280.0f, velocity.Y); // this value is added, per projectile
+                // The projectile's momentumOffset is added to X before rescaling to maxSpeed: 0 for
+                // enemy shots, so (-1000, 0) becomes (-900, 0) in the same direction. Afterwards the
+                // length equals maxSpeed, so this runs once.
+                Vector2 deceleration = new Vector2(velocity.X + momentumOffset, velocity.Y); // this value is added, per projectile
                 deceleration.Normalize();
                 velocity = deceleration * maxSpeed;
            

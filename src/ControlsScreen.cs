@@ -247,6 +247,7 @@ namespace Red_Ring_Of_Death
             {
                 // update the objectives
                 this.Flyer.Update(gameTime);
+                this.Coin.Update(gameTime);
                 this.Shield.Update(gameTime);
                 EMPObjective.Update(gameTime);
                 FreezeObjective.Update(gameTime);

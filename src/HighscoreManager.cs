@@ -55,10 +55,9 @@ namespace Red_Ring_Of_Death
             saveDevice.LoadCompleted += new LoadCompletedEventHandler(LoadCompleted);
             ssd.DeviceSelected += (s, e) =>
                 {
-                    // The load is started before gamer is assigned. LoadCompleted may therefore
-                    // still see a null gamer and skip starting the online sync.
-                    LoadHighscores();
+                    // The gamer is set before the load starts, so LoadCompleted sees it.
                     this.gamer = Gamer.SignedInGamers[playerIndex];
+                    LoadHighscores();
                 };
 
             // set up device selector callbacks

@@ -394,9 +394,9 @@ namespace Red_Ring_Of_Death
         }
 
         /// <summary>
-        /// Advances the phase state machine. When a phase's hitpoints reach zero, the ring switches
-        /// sprite and rotates in 0.05 rad steps to the next third of a turn: 2π/3 for Phase 2, 4π/3
-        /// for Phase 3. Only then does it accept damage again.
+        /// Advances the phase state machine. When a phase's hitpoints reach zero or less, the ring
+        /// switches sprite and rotates in 0.05 rad steps to the next third of a turn: 2π/3 for
+        /// Phase 2, 4π/3 for Phase 3. Only then does it accept damage again.
         /// </summary>
         private void CheckAnimation()
         {
@@ -404,7 +404,7 @@ namespace Red_Ring_Of_Death
 
             if (ringState == GameState.Phase1)
             {
-                if (hitpoints1 == 0)
+                if (hitpoints1 <= 0)
                 {
                     ringState = GameState.Transition1;
                     animationState = "phaseTwo";
@@ -433,7 +433,7 @@ namespace Red_Ring_Of_Death
 
             if (ringState == GameState.Phase2)
             {
-                if (hitpoints2 == 0)
+                if (hitpoints2 <= 0)
                 {
                     ringState = GameState.Transition2;
                     animationState = "phaseThree";
@@ -459,7 +459,7 @@ namespace Red_Ring_Of_Death
 
             if (ringState == GameState.Phase3)
             {
-                if (hitpoints3 == 0)
+                if (hitpoints3 <= 0)
                 {
                     ringState = GameState.Final;
                     animationState = "finalPhase";

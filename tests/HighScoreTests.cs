@@ -1,5 +1,6 @@
 using System.IO;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 using Xunit;
 
 namespace Red_Ring_Of_Death.Tests
@@ -41,6 +42,32 @@ namespace Red_Ring_Of_Death.Tests
                 Assert.Equal("Player", page[1].Gamertag);
                 Assert.Equal(1500, page[1].Score);
                 Assert.Null(page[2]);
+            }
+        }
+
+        [Fact]
+        public void TheSyncStartsForASignedInGamersScoresOnlyOutsideTrialMode()
+        {
+            SignedInGamer gamer = new SignedInGamer("Tester", PlayerIndex.Two);
+            gamer.IsSignedInToLive = true;
+            gamer.Privileges.AllowOnlineSessions = true;
+            Gamer.SignedInGamers[PlayerIndex.Two] = gamer;
+            try
+            {
+                HighscoreManager inTrial = new HighscoreManager(game.Game);
+                inTrial.Initialize(PlayerIndex.Two);
+                Assert.False(inTrial.syncManager.IsRunning);
+
+                Guide.IsTrialMode = false;
+                HighscoreManager bought = new HighscoreManager(game.Game);
+                bought.Initialize(PlayerIndex.Two);
+                Assert.Same(gamer, bought.gamer);
+                Assert.True(bought.syncManager.IsRunning);
+            }
+            finally
+            {
+                Guide.IsTrialMode = true;
+                Gamer.SignedInGamers[PlayerIndex.Two] = null;
             }
         }
     }

@@ -65,6 +65,20 @@ namespace Red_Ring_Of_Death.Tests
         }
 
         [Fact]
+        public void TheObjectivesPageTurnsTheCoin()
+        {
+            ControlsScreen controls = game.Show(new ControlsScreen());
+            game.Press(Keys.Y);
+            AnimationStrip coin = (AnimationStrip)typeof(ControlsScreen)
+                .GetField("Coin", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(controls);
+            Rectangle first = coin.FrameRectangle;
+
+            game.Frames(5);
+
+            Assert.NotEqual(first, coin.FrameRectangle);
+        }
+
+        [Fact]
         public void PlayPausesOverTheFrozenLevelResumesAndGoesBackToTheMenu()
         {
             toMainMenu();
