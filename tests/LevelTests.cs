@@ -59,6 +59,22 @@ namespace Red_Ring_Of_Death.Tests
         }
 
         [Fact]
+        public void EveryLevelOpensWithItsMapAndRuns()
+        {
+            for (int level = 1; level <= 15; level++)
+            {
+                LevelManager.CurrentLevel = level;
+                LevelManager.CheckpointReached = false;
+                game.Show(new GameplayScreen(false));
+                game.Frames(5);
+
+                Assert.Equal(level, LevelManager.CurrentLevel);
+                Assert.Equal("START", TileMap.CellCodeValue(TileMap.GetCellByPixel(pixelsOf(cellOf("START")))));
+                Assert.True(LevelManager.player.Enabled);
+            }
+        }
+
+        [Fact]
         public void TheCameraFollowsTheTankAlongTheLevel()
         {
             game.Show(new GameplayScreen(true));
