@@ -104,6 +104,33 @@ namespace Red_Ring_Of_Death.Tests
         }
 
         [Fact]
+        public void DestroyingTheRingOnTheLastLevelEndsTheGameInTheStoryAndBackToTheMenu()
+        {
+            game.Screens.highscoreManager.Initialize(Microsoft.Xna.Framework.PlayerIndex.One);
+            LevelManager.CurrentLevel = 15;
+            LevelManager.CheckpointReached = false;
+            game.Show(new GameplayScreen(false));
+            RedRing ring = (RedRing)typeof(LevelManager)
+                .GetField("redRing", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .GetValue(null);
+
+            // Every hit the three phases take, landing as shots would, frame by frame.
+            runUntil(() =>
+            {
+                for (int i = 0; i < 20; i++)
+                    ring.CaluclateDamage();
+                return ring.ringState == RedRing.GameState.Final;
+            });
+            runUntil(() => LevelManager.GameBeaten);
+            game.WaitFor<EndGamePlayScreen>();
+
+            game.Press(Keys.Space);
+            game.WaitFor<StoryScreen>();
+            game.Press(Keys.Enter);
+            game.WaitFor<MainMenuScreen>();
+        }
+
+        [Fact]
         public void TheTankFallsIntoAGapAndDiesOnTheLethalCells()
         {
             game.Show(new GameplayScreen(true));
