@@ -1,5 +1,7 @@
 using System;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Input;
 using TileEngine;
 using Xunit;
 
@@ -28,10 +30,20 @@ namespace Red_Ring_Of_Death.Tests
             public Vector2 Moved { get { return moveAmount; } }
         }
 
+        class WatchedPlayer : Player
+        {
+            public WatchedPlayer(ContentManager content) : base(content) { }
+
+            public string Animation { get { return currentAnimation; } }
+        }
+
+        readonly GameFixture game;
+
         static readonly GameTime frame = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0));
 
-        public GameObjectTests()
+        public GameObjectTests(GameFixture fixture)
         {
+            game = fixture;
             // Ground in row 10 from column 0 to 19, a wall at column 12 (rows 8-9), a ceiling
             // at row 5 over columns 2-4.
             MapFile.Load(40, "0 10 20 1", "12 8 1 1", "12 9 1 1", "2 5 3 1");
@@ -102,6 +114,32 @@ namespace Red_Ring_Of_Death.Tests
             run(body, new Vector2(300, 0), 30);
 
             Assert.True(body.WorldLocation.X > 13 * 48);
+        }
+
+        [Fact]
+        public void TheTanksJumpStripHandsBackToRunWhenItHasPlayed()
+        {
+            WatchedPlayer tank = new WatchedPlayer(game.Game.Content);
+            tank.WorldLocation = new Vector2(48, 8 * 48);
+            InputManager.GamePadState = InputManager.LastGamePadState = new GamePadState();
+            InputManager.KeyboardState = InputManager.LastKeyboardState = new KeyboardState();
+            for (int i = 0; i < 5; i++)
+                tank.Update(frame);
+
+            InputManager.KeyboardState = new KeyboardState(Keys.Space);
+            tank.Update(frame);
+            Assert.Equal("jump", tank.Animation);
+            Assert.True(tank.Velocity.Y < 0);
+
+            InputManager.LastKeyboardState = InputManager.KeyboardState;
+            int frames = 0;
+            while (tank.Animation == "jump" && frames < 60)
+            {
+                tank.Update(frame);
+                frames++;
+            }
+            Assert.Equal("run", tank.Animation);
+            Assert.InRange(frames, 10, 20);
         }
 
         [Fact]
