@@ -36,7 +36,6 @@ namespace Red_Ring_Of_Death
         public float TransitionPosition
         {
             get { return transitionPosition; }
-            protected set { transitionPosition = value; }
         }
 
         public float TransitionAlpha
@@ -48,12 +47,6 @@ namespace Red_Ring_Of_Death
         {
             get { return screenState; }
             protected set { screenState = value; }
-        }
-
-        public bool IsExiting
-        {
-            get { return isExiting; }
-            protected internal set { isExiting = value; }
         }
 
         /// <summary>

@@ -149,7 +149,6 @@ namespace Red_Ring_Of_Death
         public void AddScreen(GameScreen screen)
         {
             screen.ScreenManager = this;
-            screen.IsExiting = false;
 
             if (isInitialized)
             {

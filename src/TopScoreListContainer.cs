@@ -119,9 +119,12 @@ namespace Red_Ring_Of_Death
         /// </summary>
         public void fillPageThatContainsGamertagFromFullList(int listIndex, TopScoreEntry[] page, string gamertag)
         {
-            int index = lists[listIndex].FindIndex(entry => entry.Gamertag == gamertag);
+            List<TopScoreEntry> list = lists[listIndex];
+            int index = 0;
+            while (index < list.Count && list[index].Gamertag != gamertag)
+                index++;
 
-            fillPageFromFullList(listIndex, index < 0 ? 0 : index / page.Length, page);
+            fillPageFromFullList(listIndex, index < list.Count ? index / page.Length : 0, page);
         }
 
         public int getFullListSize(int listIndex)
@@ -164,7 +167,14 @@ namespace Red_Ring_Of_Death
 
             foreach (TopScoreEntry entry in received)
             {
-                if (!lists[globalListIndex].Exists(e => e.Gamertag == entry.Gamertag && e.Score == entry.Score))
+                bool known = false;
+                foreach (TopScoreEntry e in lists[globalListIndex])
+                {
+                    if (e.Gamertag == entry.Gamertag && e.Score == entry.Score)
+                        known = true;
+                }
+
+                if (!known)
                     insertEntry(lists[globalListIndex], entry);
             }
             return true;

@@ -13,7 +13,6 @@ namespace EasyStorage
 {
     public enum SaveDeviceEventResponse
     {
-        Nothing,
         Force
     }
 

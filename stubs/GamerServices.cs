@@ -19,7 +19,7 @@ namespace Microsoft.Xna.Framework.GamerServices
     public class GamerPrivileges
     {
         public bool AllowOnlineSessions { get; set; }
-        public bool AllowPurchaseContent { get; set; }
+        public bool AllowPurchaseContent { get; }
     }
 
     public class SignedInGamer
@@ -35,14 +35,14 @@ namespace Microsoft.Xna.Framework.GamerServices
 
         public string Gamertag { get; private set; }
         public PlayerIndex PlayerIndex { get; private set; }
-        public bool IsGuest { get; set; }
+        public bool IsGuest { get; }
         public bool IsSignedInToLive { get; set; }
         public GamerPrivileges Privileges { get; private set; }
     }
 
     public class SignedOutEventArgs : EventArgs
     {
-        public SignedInGamer Gamer { get; set; }
+        public SignedInGamer Gamer { get; }
     }
 
     /// <summary>

@@ -8,8 +8,6 @@ namespace Red_Ring_Of_Death
 {
     public class OnlineDataSyncManager : GameComponent
     {
-        private int listIndex;
-        private SignedInGamer gamer;
         private IOnlineSyncTarget target;
 
         /// <summary>
@@ -18,7 +16,6 @@ namespace Red_Ring_Of_Death
         public OnlineDataSyncManager(int listIndex, Game game)
             : base(game)
         {
-            this.listIndex = listIndex;
         }
 
         /// <summary>
@@ -31,13 +28,11 @@ namespace Red_Ring_Of_Death
 
         public void start(SignedInGamer gamer, IOnlineSyncTarget target)
         {
-            this.gamer = gamer;
             this.target = target;
         }
 
         public void stop(AfterStopDelegate callback, bool waitForTransfer)
         {
-            gamer = null;
             target = null;
 
             if (callback != null)

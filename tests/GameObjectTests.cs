@@ -26,6 +26,12 @@ namespace Red_Ring_Of_Death.Tests
                 codeBasedBlocks = blocksAtLedges;
             }
 
+            public new Vector2 Velocity
+            {
+                get { return velocity; }
+                set { velocity = value; }
+            }
+
             public bool OnGround { get { return onGround; } }
             public Vector2 Moved { get { return moveAmount; } }
         }
@@ -50,7 +56,7 @@ namespace Red_Ring_Of_Death.Tests
             Camera.WorldRectangle = new Rectangle(0, 0, 40 * 48, 60 * 48);
         }
 
-        static void run(GameObject body, Vector2 velocity, int frames)
+        static void run(Body body, Vector2 velocity, int frames)
         {
             for (int i = 0; i < frames; i++)
             {
