@@ -57,7 +57,6 @@ namespace Red_Ring_Of_Death
         public Vector2 Velocity
         {
             get { return velocity; }
-            set { velocity = value; }
         }
 
         public bool Enabled
