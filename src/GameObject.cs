@@ -181,8 +181,9 @@ namespace Red_Ring_Of_Death
 
             if (move.Y > 0)
             {
-                // Landing: the box ends flush on top of the cell it would have entered.
-                move.Y = TileMap.GetCellByPixelY((int)Math.Floor(bottom + move.Y - 0.01f)) * Tile.Height - bottom;
+                // Landing: the box ends flush on top of the cell it would have entered. It only
+                // stops the fall; a box already inside a cell is not lifted out of it.
+                move.Y = Math.Max(0, TileMap.GetCellByPixelY((int)Math.Floor(bottom + move.Y - 0.01f)) * Tile.Height - bottom);
                 onGround = true;
             }
             else

@@ -12,7 +12,8 @@ namespace Red_Ring_Of_Death.Tests
 {
     /// <summary>
     /// One Game1 for the whole run, built as Program builds it (with the controller stand-in).
-    /// Keys reach it as real SDL key events; each frame pumps SDL's events and runs one Tick.
+    /// Keys reach it as real SDL key events; each frame pumps SDL's events and runs one update and
+    /// draw of 1/60 s of game time, however long it takes on this machine.
     /// </summary>
     public class GameFixture : IDisposable
     {
@@ -23,6 +24,10 @@ namespace Red_Ring_Of_Death.Tests
         public readonly ScreenManager Screens;
         public readonly string SaveFolder;
         readonly Action pumpEvents;
+        readonly MethodInfo doUpdate = typeof(Microsoft.Xna.Framework.Game).GetMethod("DoUpdate", BindingFlags.NonPublic | BindingFlags.Instance);
+        readonly MethodInfo doDraw = typeof(Microsoft.Xna.Framework.Game).GetMethod("DoDraw", BindingFlags.NonPublic | BindingFlags.Instance);
+        static readonly TimeSpan step = TimeSpan.FromSeconds(1 / 60.0);
+        TimeSpan total;
 
         public GameFixture()
         {
@@ -40,7 +45,8 @@ namespace Red_Ring_Of_Death.Tests
             MethodInfo runLoop = platform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance);
             pumpEvents = () => runLoop.Invoke(platform, null);
 
-            Frames(2);
+            Game.RunOneFrame();
+            Frames(1);
         }
 
         public void Frames(int count)
@@ -48,7 +54,10 @@ namespace Red_Ring_Of_Death.Tests
             for (int i = 0; i < count; i++)
             {
                 pumpEvents();
-                Game.RunOneFrame();
+                total += step;
+                GameTime time = new GameTime(total, step);
+                doUpdate.Invoke(Game, new object[] { time });
+                doDraw.Invoke(Game, new object[] { time });
             }
         }
 
@@ -63,6 +72,7 @@ namespace Red_Ring_Of_Death.Tests
                 case Keys.Left: return 0x40000050;
                 case Keys.Down: return 0x40000051;
                 case Keys.Up: return 0x40000052;
+                case Keys.NumPad6: return 0x4000005E;
                 default: return char.ToLowerInvariant((char)key);
             }
         }
@@ -77,14 +87,39 @@ namespace Red_Ring_Of_Death.Tests
         }
 
         /// <summary>
-        /// Holds the key for one frame, releases it, and runs one more frame.
+        /// Holds the key for the given frames, releases it, and runs one more frame.
         /// </summary>
-        public void Press(Keys key)
+        public void Hold(Keys key, int frames)
         {
             pushKey(key, true);
-            Frames(1);
+            Frames(frames);
             pushKey(key, false);
             Frames(1);
+        }
+
+        public void Press(Keys key)
+        {
+            Hold(key, 1);
+        }
+
+        /// <summary>
+        /// From the intro, Start leads to the main menu.
+        /// </summary>
+        internal MainMenuScreen MainMenu()
+        {
+            Show(new IntroScreen());
+            Press(Keys.Enter);
+            return WaitFor<MainMenuScreen>();
+        }
+
+        /// <summary>
+        /// The main menu's Play Game: level 1 of a new game, through the LoadingScreen.
+        /// </summary>
+        internal GameplayScreen Play()
+        {
+            MainMenu();
+            Press(Keys.Enter);
+            return WaitFor<GameplayScreen>();
         }
 
         public T Top<T>() where T : GameScreen

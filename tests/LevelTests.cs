@@ -17,8 +17,8 @@ namespace Red_Ring_Of_Death.Tests
 
         static Vector2 cellOf(string code)
         {
-            for (int x = 0; x < 900; x++)
-                for (int y = 0; y < 60; y++)
+            for (int y = 0; y < 60; y++)
+                for (int x = 0; x < 900; x++)
                     if (TileMap.CellCodeValue(x, y) == code)
                         return new Vector2(x, y);
             throw new Xunit.Sdk.XunitException("no " + code);
@@ -128,6 +128,20 @@ namespace Red_Ring_Of_Death.Tests
             game.WaitFor<StoryScreen>();
             game.Press(Keys.Enter);
             game.WaitFor<MainMenuScreen>();
+        }
+
+        [Fact]
+        public void ATankStoppedByAStepSinksOntoTheLethalCellsAndRestartsAtStartWithALifeLess()
+        {
+            GameplayScreen first = game.Play();
+            int lives = LevelManager.CurrentLives;
+
+            // Past the first gap, with no jump the tank runs into level 1's first step at column 75.
+            LevelManager.player.WorldLocation = pixelsOf(new Vector2(60, 40));
+            runUntil(() => game.Top<GameplayScreen>() != null && game.Top<GameplayScreen>() != first);
+
+            Assert.Equal(lives - 1, LevelManager.CurrentLives);
+            Assert.Equal(cellOf("START"), TileMap.GetCellByPixel(LevelManager.player.WorldLocation));
         }
 
         [Fact]
