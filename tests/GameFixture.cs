@@ -144,13 +144,32 @@ namespace Red_Ring_Of_Death.Tests
         }
 
         /// <summary>
-        /// Leaves only the given screen on the stack.
+        /// Runs frames until done is true, at most about ten seconds of game time.
         /// </summary>
-        public T Show<T>(T screen) where T : GameScreen
+        public void RunUntil(Func<bool> done)
+        {
+            for (int i = 0; i < 600 && !done(); i++)
+                Frames(1);
+            Assert.True(done());
+        }
+
+        /// <summary>
+        /// Leaves only the given screen on the stack, loaded and not yet updated.
+        /// </summary>
+        public T Replace<T>(T screen) where T : GameScreen
         {
             foreach (GameScreen old in Screens.GetScreens())
                 Screens.RemoveScreen(old);
             Screens.AddScreen(screen);
+            return screen;
+        }
+
+        /// <summary>
+        /// Leaves only the given screen on the stack and runs frames until it is active.
+        /// </summary>
+        public T Show<T>(T screen) where T : GameScreen
+        {
+            Replace(screen);
             return WaitFor<T>();
         }
 

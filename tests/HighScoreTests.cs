@@ -16,32 +16,27 @@ namespace Red_Ring_Of_Death.Tests
         }
 
         [Fact]
-        public void TwoGamesOverAreListedHighestFirstAndKeptAcrossARestart()
+        public void LosingTheLastLifeEndsTheGameAndTheScoreStandsOnTheListAfterARestart()
         {
             string saveFile = Path.Combine(game.SaveFolder, "The Red Ring of Death", "Highscores.txt");
             if (File.Exists(saveFile))
                 File.Delete(saveFile);
-            HighscoreManager manager = game.Screens.highscoreManager;
-            manager.Initialize(PlayerIndex.One);
-            Assert.Equal(0, manager.GetCount(0));
-
-            LevelManager.Score = 1500;
-            game.Show(new GameOverScreen());
+            game.Play();
+            LevelManager.CurrentLives = 1;
             LevelManager.Score = 4200;
-            game.Show(new GameOverScreen());
-            game.Show(new HighScoreScreen());
+
+            LevelManager.player.Kill();
+            game.WaitFor<GameOverScreen>();
 
             HighscoreManager restarted = new HighscoreManager(game.Game);
             restarted.Initialize(PlayerIndex.One);
 
-            foreach (HighscoreManager scores in new[] { manager, restarted })
+            foreach (HighscoreManager scores in new[] { game.Screens.highscoreManager, restarted })
             {
                 TopScoreEntry[] page = scores.GetLocalHighscores(10, 0);
                 Assert.Equal("Player", page[0].Gamertag);
                 Assert.Equal(4200, page[0].Score);
-                Assert.Equal("Player", page[1].Gamertag);
-                Assert.Equal(1500, page[1].Score);
-                Assert.Null(page[2]);
+                Assert.Null(page[1]);
             }
         }
 

@@ -29,13 +29,6 @@ namespace Red_Ring_Of_Death.Tests
             return cell * Tile.Width;
         }
 
-        void runUntil(System.Func<bool> done)
-        {
-            for (int i = 0; i < 600 && !done(); i++)
-                game.Frames(1);
-            Assert.True(done());
-        }
-
         [Fact]
         public void LevelOnePassesTheCheckpointEndsInTheTallyAndAContinuesToLevelTwo()
         {
@@ -44,10 +37,10 @@ namespace Red_Ring_Of_Death.Tests
             Assert.False(LevelManager.CheckpointReached);
 
             LevelManager.player.WorldLocation = pixelsOf(cellOf("CHECK")) - new Vector2(96, 0);
-            runUntil(() => LevelManager.CheckpointReached);
+            game.RunUntil(() => LevelManager.CheckpointReached);
 
             LevelManager.player.WorldLocation = pixelsOf(cellOf("WIN")) - new Vector2(48, 0);
-            runUntil(() => LevelManager.player.Win);
+            game.RunUntil(() => LevelManager.player.Win);
             int scoreBefore = LevelManager.Score;
             game.WaitFor<EndGamePlayScreen>();
             Assert.True(LevelManager.Score > scoreBefore);
@@ -65,11 +58,11 @@ namespace Red_Ring_Of_Death.Tests
             {
                 LevelManager.CurrentLevel = level;
                 LevelManager.CheckpointReached = false;
-                game.Show(new GameplayScreen(false));
-                game.Frames(5);
+                game.Replace(new GameplayScreen(false));
 
-                Assert.Equal(level, LevelManager.CurrentLevel);
-                Assert.Equal("START", TileMap.CellCodeValue(TileMap.GetCellByPixel(pixelsOf(cellOf("START")))));
+                // As loaded, before the first frame, the tank stands on the map's START cell.
+                Assert.Equal(cellOf("START"), TileMap.GetCellByPixel(LevelManager.player.WorldLocation));
+                game.Frames(5);
                 Assert.True(LevelManager.player.Enabled);
             }
         }
@@ -93,10 +86,10 @@ namespace Red_Ring_Of_Death.Tests
             GameplayScreen first = game.Show(new GameplayScreen(true));
             int lives = LevelManager.CurrentLives;
             LevelManager.player.WorldLocation = pixelsOf(cellOf("CHECK")) + new Vector2(48, 0);
-            runUntil(() => LevelManager.CheckpointReached);
+            game.RunUntil(() => LevelManager.CheckpointReached);
 
             LevelManager.player.Kill();
-            runUntil(() => game.Top<GameplayScreen>() != null && game.Top<GameplayScreen>() != first);
+            game.RunUntil(() => game.Top<GameplayScreen>() != null && game.Top<GameplayScreen>() != first);
 
             Assert.Equal(lives - 1, LevelManager.CurrentLives);
             Assert.Equal(cellOf("CHECK").X, TileMap.GetCellByPixelX((int)LevelManager.player.WorldLocation.X));
@@ -115,13 +108,13 @@ namespace Red_Ring_Of_Death.Tests
                 .GetValue(null);
 
             // Every hit the three phases take, landing as shots would, frame by frame.
-            runUntil(() =>
+            game.RunUntil(() =>
             {
                 for (int i = 0; i < 20; i++)
                     ring.CaluclateDamage();
                 return ring.ringState == RedRing.GameState.Final;
             });
-            runUntil(() => LevelManager.GameBeaten);
+            game.RunUntil(() => LevelManager.GameBeaten);
             game.WaitFor<EndGamePlayScreen>();
 
             game.Press(Keys.Space);
@@ -138,7 +131,7 @@ namespace Red_Ring_Of_Death.Tests
 
             // Past the first gap, with no jump the tank runs into level 1's first step at column 75.
             LevelManager.player.WorldLocation = pixelsOf(new Vector2(60, 40));
-            runUntil(() => game.Top<GameplayScreen>() != null && game.Top<GameplayScreen>() != first);
+            game.RunUntil(() => game.Top<GameplayScreen>() != null && game.Top<GameplayScreen>() != first);
 
             Assert.Equal(lives - 1, LevelManager.CurrentLives);
             Assert.Equal(cellOf("START"), TileMap.GetCellByPixel(LevelManager.player.WorldLocation));
@@ -151,7 +144,7 @@ namespace Red_Ring_Of_Death.Tests
             Vector2 gap = cellOf("LETHAL");
             LevelManager.player.WorldLocation = new Vector2(gap.X * Tile.Width - 4, (gap.Y - 4) * Tile.Height);
 
-            runUntil(() => !LevelManager.player.Enabled);
+            game.RunUntil(() => !LevelManager.player.Enabled);
         }
     }
 }

@@ -15,13 +15,6 @@ namespace Red_Ring_Of_Death.Tests
             game = fixture;
         }
 
-        MainMenuScreen toMainMenu()
-        {
-            game.Show(new IntroScreen());
-            game.Press(Keys.Enter);
-            return game.WaitFor<MainMenuScreen>();
-        }
-
         void select(int downs)
         {
             for (int i = 0; i < downs; i++)
@@ -32,7 +25,7 @@ namespace Red_Ring_Of_Death.Tests
         [Fact]
         public void EveryMenuEntryOpensItsScreenAndBReturnsToTheMainMenu()
         {
-            toMainMenu();
+            game.MainMenu();
 
             select(1);
             game.WaitFor<HighScoreScreen>();
@@ -65,6 +58,21 @@ namespace Red_Ring_Of_Death.Tests
         }
 
         [Fact]
+        public void ExitOnTheMainMenuEndsTheGame()
+        {
+            game.MainMenu();
+
+            // Up from the first entry wraps to Exit.
+            game.Press(Keys.Up);
+            game.Press(Keys.Enter);
+
+            FieldInfo shouldExit = typeof(Microsoft.Xna.Framework.Game).GetField("_shouldExit", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.True((bool)shouldExit.GetValue(game.Game));
+            // The run's other tests go on with the same game.
+            shouldExit.SetValue(game.Game, false);
+        }
+
+        [Fact]
         public void TheObjectivesPageTurnsTheCoin()
         {
             ControlsScreen controls = game.Show(new ControlsScreen());
@@ -81,10 +89,7 @@ namespace Red_Ring_Of_Death.Tests
         [Fact]
         public void PlayPausesOverTheFrozenLevelResumesAndGoesBackToTheMenu()
         {
-            toMainMenu();
-
-            select(0);
-            GameplayScreen level = game.WaitFor<GameplayScreen>();
+            GameplayScreen level = game.Play();
             game.Frames(30);
 
             game.Press(Keys.Escape);

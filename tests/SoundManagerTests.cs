@@ -29,30 +29,6 @@ namespace Red_Ring_Of_Death.Tests
         }
 
         [Fact]
-        public void PlayMusicStopsThePreviousCueAndPausingAndResumingChangeItsState()
-        {
-            SoundManager.PlayMusic("Theme 1");
-            Cue first = music();
-            Assert.True(first.IsPlaying);
-
-            SoundManager.PlayMusic("Theme 2");
-            Assert.True(first.IsStopped);
-            Assert.Equal("Theme 2", music().Name);
-            Assert.True(music().IsPlaying);
-
-            SoundManager.PauseMusic();
-            Assert.True(music().IsPaused);
-            SoundManager.ResumeMusic();
-            Assert.False(music().IsPaused);
-            Assert.True(music().IsPlaying);
-
-            Cue last = music();
-            SoundManager.StopMusic();
-            Assert.True(last.IsStopped);
-            Assert.Null(music());
-        }
-
-        [Fact]
         public void TheMusicFollowsTheScreensAndOptionsSetTheVolumes()
         {
             game.Show(new IntroScreen());

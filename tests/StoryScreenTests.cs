@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -24,8 +25,13 @@ namespace Red_Ring_Of_Death.Tests
             {
                 LevelManager.CurrentLevel = level;
                 StoryScreen story = game.Show(new StoryScreen());
-                for (int i = 0; i < 200; i++)
+                string text = (string)typeof(StoryScreen).GetField("text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(story);
+                for (int i = 0; i < 300; i++)
                     story.Draw(tick);
+
+                // The rows on screen hold the whole text, one character a draw, wrapped at spaces.
+                Assert.NotEmpty(text);
+                Assert.Equal(text, string.Concat((string[])typeof(StoryScreen).GetField("rows", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(story)));
             }
         }
     }

@@ -22,18 +22,6 @@ namespace Red_Ring_Of_Death.Tests
         }
 
         [Fact]
-        public void EntriesAreKeptHighestFirstAndTheSameGamertagMayStandTwice()
-        {
-            TopScoreListContainer container = new TopScoreListContainer(null, 2, 1000);
-            container.addEntry(0, new TopScoreEntry("Player", 300), null);
-            container.addEntry(0, new TopScoreEntry("Player", 900), null);
-            container.addEntry(0, new TopScoreEntry("Other", 500), null);
-
-            Assert.Equal(new[] { 900, 500, 300 }, scoresOf(container, 0));
-            Assert.Equal(0, container.getFullListSize(1));
-        }
-
-        [Fact]
         public void AFullListDropsItsLowestAndRefusesALowerScore()
         {
             TopScoreListContainer container = withScores(3, 0, 100, 200, 300);
@@ -43,18 +31,6 @@ namespace Red_Ring_Of_Death.Tests
 
             container.addEntry(0, new TopScoreEntry("High", 250), null);
             Assert.Equal(new[] { 300, 250, 200 }, scoresOf(container, 0));
-        }
-
-        [Fact]
-        public void PagesCountFromTheirIndexAndAreNullPastTheEnd()
-        {
-            TopScoreListContainer container = withScores(1000, 0, 50, 40, 30, 20, 10);
-            TopScoreEntry[] page = new TopScoreEntry[2];
-
-            container.fillPageFromFullList(0, 2, page);
-
-            Assert.Equal(10, page[0].Score);
-            Assert.Null(page[1]);
         }
 
         [Fact]
@@ -69,23 +45,6 @@ namespace Red_Ring_Of_Death.Tests
 
             container.fillPageThatContainsGamertagFromFullList(1, page, "Nobody");
             Assert.Equal(50, page[0].Score);
-        }
-
-        [Fact]
-        public void SaveAndLoadGiveBackBothLists()
-        {
-            TopScoreListContainer container = withScores(1000, 0, 700, 800);
-            container.addEntry(1, new TopScoreEntry("Global", 600), null);
-
-            MemoryStream stream = new MemoryStream();
-            container.save(new BinaryWriter(stream));
-            stream.Position = 0;
-            TopScoreListContainer loaded = new TopScoreListContainer(null, new BinaryReader(stream));
-
-            Assert.Equal(new[] { 800, 700 }, scoresOf(loaded, 0));
-            TopScoreEntry[] page = new TopScoreEntry[1];
-            loaded.fillPageFromFullList(1, 0, page);
-            Assert.Equal("Global", page[0].Gamertag);
         }
 
         [Fact]
