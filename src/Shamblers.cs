@@ -10,21 +10,20 @@ namespace Red_Ring_Of_Death
     /// </summary>
     public class Shamblers : GameObject
     {
-
         Vector2 fallSpeed = new Vector2(0.0f, 20.0f);
         float walkSpeed = 60.0f;
         bool facingLeft = true; // default facing direction, to be facing left
 
         public Shamblers(ContentManager content, int cellX, int cellY)
         {
-            // set the animation 
+            // set the animation
             animations.Add("run", new AnimationStrip(content.Load<Texture2D>(@"Textures\Enemies\Shambler"), 48, "run"));
             animations["run"].LoopAnimation = true; // loops the animation
             animations["run"].FrameLength = 0.1f;   // Frame delay
             frameHeight = 48; // height of frame
             frameWidth = 48; // width of frame
             CollisionRectangle = new Rectangle(6, 6, 36, 42); // collision detection
-            worldLocation = new Vector2(cellX * 48, cellY * 48); // worldlocation 
+            worldLocation = new Vector2(cellX * 48, cellY * 48); // worldlocation
             enabled = true;  // turns the entity on
 
             //If true, the NPCs will use code to avoid falling into holes

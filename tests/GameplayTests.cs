@@ -8,7 +8,7 @@ using Xunit;
 namespace Red_Ring_Of_Death.Tests
 {
     /// <summary>
-    /// Level 1 of a new game, started from the main menu, played with the keys a player uses.
+    /// The game's own levels as it loads them, played with the keys a player uses.
     /// </summary>
     [Collection("Game")]
     public class GameplayTests
