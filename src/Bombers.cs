@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
@@ -76,9 +77,8 @@ namespace Red_Ring_Of_Death
         public void calculateReleasePoint(int playerPosX, int playerPosY)
         {
             int playerverticalTiles = playerPosY - verticalPosition;
-            // Bomber minus player. When the player is to the right this is negative, so any player
-            // at or below the bomber triggers the release.
-            int playerhorizontalTiles = horizontalPosition - playerPosX;
+            // The gap counts on either side of the bomber.
+            int playerhorizontalTiles = Math.Abs(horizontalPosition - playerPosX);
 
             if (playerPosY >= verticalPosition)
             {

@@ -183,6 +183,11 @@ namespace Red_Ring_Of_Death
             base.LoadContent();
         }
 
+        public override void UnloadContent()
+        {
+            content.Unload();
+        }
+
         /// <summary>
         /// Handle input
         /// </summary>

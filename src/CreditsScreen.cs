@@ -44,6 +44,11 @@ namespace Red_Ring_Of_Death
             base.LoadContent();
         }
 
+        public override void UnloadContent()
+        {
+            content.Unload();
+        }
+
         /// <summary>
         /// User input for the screen
         /// </summary>

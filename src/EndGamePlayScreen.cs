@@ -138,6 +138,11 @@ namespace Red_Ring_Of_Death
 
             SoundManager.PlayMusic("Menu");
         }
+
+        public override void UnloadContent()
+        {
+            content.Unload();
+        }
         #endregion
 
         #region Inputs

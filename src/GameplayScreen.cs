@@ -166,7 +166,10 @@ namespace Red_Ring_Of_Death
             
         }
 
-        public override void UnloadContent() {}
+        public override void UnloadContent()
+        {
+            content.Unload();
+        }
 
         public override void Update(GameTime gameTime, bool otherScreenHasFocus,
             bool coveredByOtherScreen)
@@ -177,9 +180,9 @@ namespace Red_Ring_Of_Death
 
             if (IsActive)
             {
-                // A disconnected gamepad also pauses, as well as Start or Escape.
+                // A gamepad that disconnects also pauses, as well as Start or Escape.
                 if (InputManager.IsNewButtonPress(Buttons.Start) || InputManager.IsNewKeyPress(Keys.Escape) || 
-                    !InputManager.GamePadState.IsConnected)
+                    (InputManager.LastGamePadState.IsConnected && !InputManager.GamePadState.IsConnected))
                 {
                     ScreenManager.AddScreen(new PauseMenuScreen());
                     SoundManager.PauseMusic();

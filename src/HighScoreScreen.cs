@@ -77,6 +77,11 @@ namespace Red_Ring_Of_Death
             Initialize();
         }
 
+        public override void UnloadContent()
+        {
+            content.Unload();
+        }
+
         /// <summary>
         /// Returns to the main menu when the B button is pressed.
         /// </summary>

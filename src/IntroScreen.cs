@@ -88,6 +88,11 @@ namespace Red_Ring_Of_Death
 
             base.LoadContent();
         }
+
+        public override void UnloadContent()
+        {
+            content.Unload();
+        }
         #endregion
 
 
@@ -210,7 +215,7 @@ namespace Red_Ring_Of_Death
 
             string prompt = "Press Start";
 
-            Vector2 textSize = fontSmall.MeasureString(prompt);
+            Vector2 textSize = fontSpecial.MeasureString(prompt);
             spriteBatch.DrawString(fontSpecial, prompt, new Vector2(ScreenManager.GraphicsDevice.Viewport.Width / 2 - textSize.X / 2, 560), Color.White * Alpha);
             spriteBatch.DrawString(fontSpecialOverlay, prompt, new Vector2(ScreenManager.GraphicsDevice.Viewport.Width / 2 - textSize.X / 2, 560), Color.White * 0.5f * Alpha);
 

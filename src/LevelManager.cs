@@ -861,8 +861,8 @@ namespace Red_Ring_Of_Death
                         }
                     }
 
-                    // Every player shot that overlaps the flyer this frame is used up and scores,
-                    // with the multiplier rising once per shot.
+                    // The first player shot that overlaps the flyer this frame is used up and
+                    // scores the kill.
                     for (int j = WeaponManager.Shots.Count - 1; j >= 0; j--)
                     {
                         if (WeaponManager.Shots[j].CollisionRectangle.Intersects(flyers[i].CollisionRectangle))
@@ -890,6 +890,7 @@ namespace Red_Ring_Of_Death
                             Score += 100 * multiplier / 10;
                             RunningScore += 100 * multiplier / 10;
                             multiplier += 1;
+                            break;
                         }
                     }
 
@@ -1100,6 +1101,7 @@ namespace Red_Ring_Of_Death
                             Score += 100 * multiplier / 10;
                             RunningScore += 100 * multiplier / 10;
                             multiplier += 1;
+                            break;
                         }
                     }
 
@@ -1224,6 +1226,7 @@ namespace Red_Ring_Of_Death
                             Score += 100 * multiplier / 10;
                             RunningScore += 100 * multiplier / 10;
                             multiplier += 1;
+                            break;
                         }
                     }
 
@@ -1331,6 +1334,7 @@ namespace Red_Ring_Of_Death
                             Score += 100 * multiplier / 10;
                             RunningScore += 100 * multiplier / 10;
                             multiplier += 1;
+                            break;
                         }
                     }
 
@@ -1431,6 +1435,7 @@ namespace Red_Ring_Of_Death
                             Score += 100 * multiplier / 10;
                             RunningScore += 100 * multiplier / 10;
                             multiplier += 1;
+                            break;
                         }
                     }
 
@@ -1508,6 +1513,7 @@ namespace Red_Ring_Of_Death
                             Score += 100 * multiplier / 10;
                             RunningScore += 100 * multiplier / 10;
                             multiplier += 1;
+                            break;
                         }
                     }
 
@@ -1558,6 +1564,7 @@ namespace Red_Ring_Of_Death
                             Score += 100 * multiplier / 10;
                             RunningScore += 100 * multiplier / 10;
                             multiplier += 1;
+                            break;
                         }
                     }
 
@@ -1608,6 +1615,7 @@ namespace Red_Ring_Of_Death
                             Score += 100 * multiplier / 10;
                             RunningScore += 100 * multiplier / 10;
                             multiplier += 1;
+                            break;
                         }
                     }
 

@@ -163,7 +163,7 @@ namespace Red_Ring_Of_Death
 
             //upper level of text
             spriteBatch.DrawString(overlay, text, position,
-              Color.White * Alpha, 0, origin, 1, SpriteEffects.None, 0);
+              Color.White * Alpha * screen.TransitionAlpha, 0, origin, 1, SpriteEffects.None, 0);
         }
 
         /// <summary>

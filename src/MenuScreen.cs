@@ -77,6 +77,14 @@ namespace Red_Ring_Of_Death
             cursor = content.Load<Texture2D>("Textures\\Cursor");
             cursorFX = content.Load<Texture2D>("Textures\\CursorFX");
         }
+
+        /// <summary>
+        /// Unload graphics content used by the screen.
+        /// </summary>
+        public override void UnloadContent()
+        {
+            content.Unload();
+        }
         #endregion
 
         #region Handle Input
@@ -399,10 +407,8 @@ namespace Red_Ring_Of_Death
         }
 
         /// <summary>
-        /// Loads graphics content for this screen. This uses the shared ContentManager
-        /// provided by the Game class, so the content will remain loaded forever.
-        /// Whenever a subsequent MainMenuScreen tries to load this same content,
-        /// it will just get back another reference to the already loaded data.
+        /// Loads graphics content for this screen into the menu's own ContentManager, which is
+        /// unloaded when the screen is removed.
         /// </summary>
         public override void LoadContent()
         {
@@ -416,6 +422,16 @@ namespace Red_Ring_Of_Death
             // Menu music starts when content loads, so every return to this screen restarts the
             // track.
             SoundManager.PlayMusic("Menu");
+        }
+
+        /// <summary>
+        /// Unhooks the signed out handler, so a menu that has been removed no longer reacts.
+        /// </summary>
+        public override void UnloadContent()
+        {
+            SignedInGamer.SignedOut -= SignedOut;
+
+            base.UnloadContent();
         }
         #endregion
 

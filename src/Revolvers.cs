@@ -15,8 +15,8 @@ using TileEngine;
 namespace Red_Ring_Of_Death
 {
     /// <summary>
-    /// A flying enemy that bounces between the screen edges and fires at the player at fixed
-    /// intervals.
+    /// A flying enemy that bounces between the screen edges and fires at the player when its
+    /// interval has passed and its fire chance comes up.
     /// </summary>
     public class Revolvers : GameObject
     {
@@ -129,7 +129,7 @@ namespace Red_Ring_Of_Death
 
             if (CanFireWeapon)
             {
-                if (FireChance >= 1 || FireChance <= 5)
+                if (FireChance >= 1 && FireChance <= 5)
                 {
                     AddShot(Center, bulletDirection * WeaponSpeed);
                     SoundManager.PlayCue("Enemy Shot");

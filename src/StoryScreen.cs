@@ -95,6 +95,11 @@ namespace Red_Ring_Of_Death
             base.LoadContent();
         }
 
+        public override void UnloadContent()
+        {
+            content.Unload();
+        }
+
         #endregion
 
 
@@ -263,9 +268,7 @@ namespace Red_Ring_Of_Death
             
             string prompt = "Press Start to Continue";
 
-            // The prompt is centred using fontSmall's measurement but drawn with the larger font,
-            // so its centring depends on both fonts.
-            Vector2 textSize = fontSmall.MeasureString(prompt);
+            Vector2 textSize = fontSpecial.MeasureString(prompt);
             spriteBatch.DrawString(fontSpecial, prompt, new Vector2(ScreenManager.GraphicsDevice.Viewport.Width / 2 - textSize.X / 2, 560), Color.White * Alpha);
             spriteBatch.DrawString(fontSpecialOverlay, prompt, new Vector2(ScreenManager.GraphicsDevice.Viewport.Width / 2 - textSize.X / 2, 560), Color.White * 0.5f * Alpha);
 

@@ -41,6 +41,21 @@ namespace Red_Ring_Of_Death.Tests
         }
 
         [Fact]
+        public void ABomberDropsOnlyOnAPlayerWithinTwiceTheDropBelowIt()
+        {
+            Bombers bomber = new Bombers(game.Game.Content, 20, 5);
+            bomber.Update(frame);
+
+            // Far to its right, and just out of reach on its left.
+            bomber.calculateReleasePoint(40, 10);
+            bomber.calculateReleasePoint(17, 10);
+            Assert.False(bomber.Released);
+
+            bomber.calculateReleasePoint(22, 10);
+            Assert.True(bomber.Released);
+        }
+
+        [Fact]
         public void TwoHitsInOneFrameOnTheLastHitPointEndThePhase()
         {
             RedRing ring = new RedRing(game.Game.Content, 5, 5);

@@ -72,6 +72,19 @@ namespace Red_Ring_Of_Death.Tests
             shots = WeaponManager.Shots.Count;
             game.Press(Keys.NumPad6);
             Assert.Equal(shots + 3, WeaponManager.Shots.Count);
+
+            // All three shots meet a shambler at the muzzle in one frame: it dies once, for one
+            // score, and the other two fly on.
+            game.Frames(25);
+            moveTank(365, 38);
+            Shamblers shambler = enemies<Shamblers>("shamblers")[0];
+            shambler.WorldLocation = LevelManager.player.Center + new Vector2(10, -24);
+            int score = LevelManager.Score + 100 * (int)typeof(LevelManager).GetField("multiplier", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) / 10;
+            shots = WeaponManager.Shots.Count;
+            game.Press(Keys.NumPad6);
+            Assert.False(shambler.Enabled);
+            Assert.Equal(score, LevelManager.Score);
+            Assert.Equal(shots + 2, WeaponManager.Shots.Count);
         }
 
         [Fact]

@@ -1,4 +1,6 @@
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using TileEngine;
 using Xunit;
@@ -128,6 +130,9 @@ namespace Red_Ring_Of_Death.Tests
         {
             GameplayScreen first = game.Play();
             int lives = LevelManager.CurrentLives;
+            Texture2D tiles = ((ContentManager)typeof(GameplayScreen)
+                .GetField("content", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(first)).Load<Texture2D>("Textures\\tileset1e");
 
             // Past the first gap, with no jump the tank runs into level 1's first step at column 75.
             LevelManager.player.WorldLocation = pixelsOf(new Vector2(60, 40));
@@ -135,6 +140,8 @@ namespace Red_Ring_Of_Death.Tests
 
             Assert.Equal(lives - 1, LevelManager.CurrentLives);
             Assert.Equal(cellOf("START"), TileMap.GetCellByPixel(LevelManager.player.WorldLocation));
+            // The level it replaces has let go of its content.
+            Assert.True(tiles.IsDisposed);
         }
 
         [Fact]

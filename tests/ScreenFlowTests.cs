@@ -1,5 +1,7 @@
+using System;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -55,6 +57,10 @@ namespace Red_Ring_Of_Death.Tests
             game.WaitFor<CreditsScreen>();
             game.Press(Keys.B);
             game.WaitFor<MainMenuScreen>();
+
+            // Of the menus shown, only the one left on screen still listens for a sign-out.
+            Delegate signedOut = (Delegate)typeof(SignedInGamer).GetField("SignedOut", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.Single(signedOut.GetInvocationList(), d => d.Target is MainMenuScreen);
         }
 
         [Fact]
@@ -91,6 +97,11 @@ namespace Red_Ring_Of_Death.Tests
         {
             GameplayScreen level = game.Play();
             game.Frames(30);
+
+            // With the keyboard alone and no gamepad at all, the level plays on.
+            InputManager.LastGamePadState = InputManager.GamePadState = new GamePadState();
+            level.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0)), false, false);
+            Assert.Same(level, game.Top<GameScreen>());
 
             game.Press(Keys.Escape);
             game.WaitFor<PauseMenuScreen>();
