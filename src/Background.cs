@@ -62,8 +62,8 @@ namespace Red_Ring_Of_Death
 
         public Background(ContentManager content,string bg,string parall)
         {
-            background = content.Load<Texture2D>(@""+bg+"");
-            parallex = content.Load<Texture2D>(@""+parall+"");
+            background = content.Load<Texture2D>(bg);
+            parallex = content.Load<Texture2D>(parall);
             backgroundOffset = 0;
             parallexOffset = 0;
         }

@@ -142,13 +142,13 @@ namespace Red_Ring_Of_Death
                 {
                     // The rank is the page offset plus the 1-based slot. For example, page 0, slot
                     // i = 2 gives "3.".
-                    String currentIndex = Convert.ToString((pageIndex*pageSize)+(i+1)+ ".");
+                    String currentIndex = (pageIndex*pageSize)+(i+1)+ ".";
                     Vector2 gamerSize = smallFont.MeasureString(currentIndex);
                     Vector2 valueSize = smallFont.MeasureString(Convert.ToString(highscoresLocal[i].Score));
                 
                     // Using the text width as the origin right-aligns the rank so it ends at x =
                     // 320.
-                    spriteBatch.DrawString(smallFont, Convert.ToString(currentIndex), position, Color.White, 0, new Vector2(gamerSize.X, 0), 1, SpriteEffects.None, 0);
+                    spriteBatch.DrawString(smallFont, currentIndex, position, Color.White, 0, new Vector2(gamerSize.X, 0), 1, SpriteEffects.None, 0);
                     spriteBatch.DrawString(smallFont, highscoresLocal[i].Gamertag, new Vector2(position.X + 200, position.Y), Color.White);
                     // The score is right-aligned to end at x + 750, using the same origin trick as
                     // the rank.

@@ -274,7 +274,7 @@ namespace Red_Ring_Of_Death
                     {
                         if (TileMap.CellCodeValue(x, y) == "START")
                         {
-                            player.WorldLocation = new Vector2((float)(x * Tile.Width), (float)(y * Tile.Height));
+                            player.WorldLocation = new Vector2(x * Tile.Width, y * Tile.Height);
                             // The camera starts 192 px left of the player, so the tank does not
                             // sit at the screen's left edge.
                             Camera.Position = new Vector2(x * Tile.Width - 192, y * Tile.Height);
@@ -286,7 +286,7 @@ namespace Red_Ring_Of_Death
                         {
                             if (TileMap.CellCodeValue(x, y) == "CHECK")
                             {
-                                player.WorldLocation = new Vector2((float)(x * Tile.Width), (float)(y * Tile.Height));
+                                player.WorldLocation = new Vector2(x * Tile.Width, y * Tile.Height);
                                 Camera.Position = new Vector2(x * Tile.Width - 192, y * Tile.Height);
                             }
                         }
@@ -294,7 +294,7 @@ namespace Red_Ring_Of_Death
                         {
                             if (TileMap.CellCodeValue(x, y) == "CHECK")
                             {
-                                player.WorldLocation = new Vector2((float)(x * Tile.Width), (float)(y * Tile.Height));
+                                player.WorldLocation = new Vector2(x * Tile.Width, y * Tile.Height);
                                 // On level 9 the camera is also raised 240 px above the
                                 // checkpoint.
                                 Camera.Position = new Vector2(x * Tile.Width - 192, y * Tile.Height - 240);
@@ -722,7 +722,7 @@ namespace Red_Ring_Of_Death
             spriteBatch.DrawString(gameFontOverlay, (CurrentLives - 1).ToString(), new Vector2((1150), 70), Color.White * 0.5f, 0, new Vector2(livesMeasure.X, 0), 1, SpriteEffects.None, 1);
 
             // Converts tenths to a one-decimal multiplier: 13 becomes "1.3".
-            string tempString = System.Convert.ToString(string.Format("{0:0.0}", ((double)multiplier / 10)));
+            string tempString = string.Format("{0:0.0}", ((double)multiplier / 10));
 
             livesMeasure = gameFont.MeasureString(tempString);
 
@@ -977,8 +977,8 @@ namespace Red_Ring_Of_Death
                 // centre, enters a solid cell. The spark appears at whichever edge hit first.
                 for (int i = redRing.Shots.Count - 1; i >= 0; i--)
                 {
-                    Vector2 tempPos1 = new Vector2((float)redRing.Shots[i].CollisionRectangle.Left, redRing.Shots[i].Center.Y);
-                    Vector2 tempPos2 = new Vector2((float)redRing.Shots[i].CollisionRectangle.Right, redRing.Shots[i].Center.Y);
+                    Vector2 tempPos1 = new Vector2(redRing.Shots[i].CollisionRectangle.Left, redRing.Shots[i].Center.Y);
+                    Vector2 tempPos2 = new Vector2(redRing.Shots[i].CollisionRectangle.Right, redRing.Shots[i].Center.Y);
                     if (!TileMap.CellIsPassableByPixel(tempPos1) || !TileMap.CellIsPassableByPixel(tempPos2))
                     {
                         if (!TileMap.CellIsPassableByPixel(tempPos1))
@@ -1109,8 +1109,8 @@ namespace Red_Ring_Of_Death
                     // and a wall in the same frame has already been removed above.
                     for (int j = autoTurrets[i].Shots.Count - 1; j >= 0; j--)
                     {
-                        Vector2 tempPos1 = new Vector2((float)autoTurrets[i].Shots[j].CollisionRectangle.Left, autoTurrets[i].Shots[j].Center.Y);
-                        Vector2 tempPos2 = new Vector2((float)autoTurrets[i].Shots[j].CollisionRectangle.Right, autoTurrets[i].Shots[j].Center.Y);
+                        Vector2 tempPos1 = new Vector2(autoTurrets[i].Shots[j].CollisionRectangle.Left, autoTurrets[i].Shots[j].Center.Y);
+                        Vector2 tempPos2 = new Vector2(autoTurrets[i].Shots[j].CollisionRectangle.Right, autoTurrets[i].Shots[j].Center.Y);
                         if (!TileMap.CellIsPassableByPixel(tempPos1) || !TileMap.CellIsPassableByPixel(tempPos2))
                         {
                             if (!TileMap.CellIsPassableByPixel(tempPos1))
@@ -1232,8 +1232,8 @@ namespace Red_Ring_Of_Death
 
                     for (int j = revolvers[i].Shots.Count - 1; j >= 0; j--)
                     {
-                        Vector2 tempPos1 = new Vector2((float)revolvers[i].Shots[j].CollisionRectangle.Left, revolvers[i].Shots[j].Center.Y);
-                        Vector2 tempPos2 = new Vector2((float)revolvers[i].Shots[j].CollisionRectangle.Right, revolvers[i].Shots[j].Center.Y);
+                        Vector2 tempPos1 = new Vector2(revolvers[i].Shots[j].CollisionRectangle.Left, revolvers[i].Shots[j].Center.Y);
+                        Vector2 tempPos2 = new Vector2(revolvers[i].Shots[j].CollisionRectangle.Right, revolvers[i].Shots[j].Center.Y);
                         if (!TileMap.CellIsPassableByPixel(tempPos1) || !TileMap.CellIsPassableByPixel(tempPos2))
                         {
                             if (!TileMap.CellIsPassableByPixel(tempPos1))
@@ -1340,8 +1340,8 @@ namespace Red_Ring_Of_Death
 
                     for (int j = spreadSnipers[i].Shots.Count - 1; j >= 0; j--)
                     {
-                        Vector2 tempPos1 = new Vector2((float)spreadSnipers[i].Shots[j].CollisionRectangle.Left, spreadSnipers[i].Shots[j].Center.Y);
-                        Vector2 tempPos2 = new Vector2((float)spreadSnipers[i].Shots[j].CollisionRectangle.Right, spreadSnipers[i].Shots[j].Center.Y);
+                        Vector2 tempPos1 = new Vector2(spreadSnipers[i].Shots[j].CollisionRectangle.Left, spreadSnipers[i].Shots[j].Center.Y);
+                        Vector2 tempPos2 = new Vector2(spreadSnipers[i].Shots[j].CollisionRectangle.Right, spreadSnipers[i].Shots[j].Center.Y);
                         if (!TileMap.CellIsPassableByPixel(tempPos1) || !TileMap.CellIsPassableByPixel(tempPos2))
                         {
                             if (!TileMap.CellIsPassableByPixel(tempPos1))
@@ -1441,8 +1441,8 @@ namespace Red_Ring_Of_Death
 
                     for (int j = snipers[i].Shots.Count - 1; j >= 0; j--)
                     {
-                        Vector2 tempPos1 = new Vector2((float)snipers[i].Shots[j].CollisionRectangle.Left, snipers[i].Shots[j].Center.Y);
-                        Vector2 tempPos2 = new Vector2((float)snipers[i].Shots[j].CollisionRectangle.Right, snipers[i].Shots[j].Center.Y);
+                        Vector2 tempPos1 = new Vector2(snipers[i].Shots[j].CollisionRectangle.Left, snipers[i].Shots[j].Center.Y);
+                        Vector2 tempPos2 = new Vector2(snipers[i].Shots[j].CollisionRectangle.Right, snipers[i].Shots[j].Center.Y);
                         if (!TileMap.CellIsPassableByPixel(tempPos1) || !TileMap.CellIsPassableByPixel(tempPos2))
                         {
                             if (!TileMap.CellIsPassableByPixel(tempPos1))
@@ -2145,8 +2145,8 @@ namespace Red_Ring_Of_Death
         {
             for (int j = WeaponManager.Shots.Count - 1; j >= 0; j--)
             {
-                Vector2 tempPos1 = new Vector2((float)WeaponManager.Shots[j].CollisionRectangle.Left, WeaponManager.Shots[j].Center.Y);
-                Vector2 tempPos2 = new Vector2((float)WeaponManager.Shots[j].CollisionRectangle.Right, WeaponManager.Shots[j].Center.Y);
+                Vector2 tempPos1 = new Vector2(WeaponManager.Shots[j].CollisionRectangle.Left, WeaponManager.Shots[j].Center.Y);
+                Vector2 tempPos2 = new Vector2(WeaponManager.Shots[j].CollisionRectangle.Right, WeaponManager.Shots[j].Center.Y);
                 if (!TileMap.CellIsPassableByPixel(tempPos1) || !TileMap.CellIsPassableByPixel(tempPos2))
                 {
                     if (!TileMap.CellIsPassableByPixel(tempPos1))

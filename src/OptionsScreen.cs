@@ -89,7 +89,7 @@ namespace Red_Ring_Of_Death
             soundFxVolume = Math.Max(soundFxVolume - 10, 0);
             soundFxtemp = soundFxVolume;
             // Example: 70 becomes 0.7.
-            SoundManager.SetSoundFXVolume((float)soundFxVolume / 100.0f);
+            SoundManager.SetSoundFXVolume(soundFxVolume / 100.0f);
         }
         void SoundFxOptionRight(object sender, EventArgs e)
         {
@@ -97,7 +97,7 @@ namespace Red_Ring_Of_Death
                 SoundManager.PlayCue("MenuLeftRight");
             soundFxVolume = Math.Min(soundFxVolume + 10, 100);
             soundFxtemp = soundFxVolume;
-            SoundManager.SetSoundFXVolume((float)soundFxVolume / 100.0f);
+            SoundManager.SetSoundFXVolume(soundFxVolume / 100.0f);
         }
         void MusicOptionRight(object sender, EventArgs e)
         {
@@ -105,7 +105,7 @@ namespace Red_Ring_Of_Death
                 SoundManager.PlayCue("MenuLeftRight");
             musicVolume = Math.Max(musicVolume - 10, 0);
             musicFxtemp = musicVolume;
-            SoundManager.SetMusicVolume((float)musicVolume / 100.0f);
+            SoundManager.SetMusicVolume(musicVolume / 100.0f);
         }
         void MusicOptionLeft(object sender, EventArgs e)
         {
@@ -113,7 +113,7 @@ namespace Red_Ring_Of_Death
                 SoundManager.PlayCue("MenuLeftRight");
             musicVolume = Math.Min(musicVolume + 10, 100);
             musicFxtemp = musicVolume;
-            SoundManager.SetMusicVolume((float)musicVolume / 100.0f);
+            SoundManager.SetMusicVolume(musicVolume / 100.0f);
         }
         public override void Draw(GameTime gameTime)
         {
