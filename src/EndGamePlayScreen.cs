@@ -90,8 +90,7 @@ namespace Red_Ring_Of_Death
         /// </summary>
         private void CalculateMultiplierBonus()
         {
-            int temp = (LevelManager.BiggestMultiplier - 10);
-            multiplierBonus = temp * 50;
+            multiplierBonus = (LevelManager.BiggestMultiplier - 10) * 50;
         }
 
         private void CalculateNewScore()

@@ -517,11 +517,9 @@ namespace Red_Ring_Of_Death
         /// </summary>
         private static void CheckForBiggestMultiplier()
         {
-            int currentMultiplier = multiplier;
-
-            if (currentMultiplier > biggestMultiplier)
+            if (multiplier > biggestMultiplier)
             {
-                biggestMultiplier = currentMultiplier;
+                biggestMultiplier = multiplier;
             }
         }
 
@@ -723,8 +721,6 @@ namespace Red_Ring_Of_Death
 
             // Converts tenths to a one-decimal multiplier: 13 becomes "1.3".
             string tempString = string.Format("{0:0.0}", ((double)multiplier / 10));
-
-            livesMeasure = gameFont.MeasureString(tempString);
 
             Vector2 multiplierPos = new Vector2(880, 120);
 

@@ -432,9 +432,6 @@ namespace Red_Ring_Of_Death
 
         private void handleTurretInput(GameTime gameTime)
         {
-            //elapsed = (elapsed Time in seconds)
-            float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
-
             Vector2 direction = Vector2.Zero;
             direction += handleKeyboardShots(InputManager.KeyboardState);
             // Keyboard and stick inputs are summed, then normalized so the shot speed does not
