@@ -291,14 +291,14 @@ namespace Red_Ring_Of_Death
             spriteBatch.Draw(buttonsB, new Vector2(840, 600), null,
                 Color.White, 0, Vector2.Zero, 0.8f, SpriteEffects.None, 1);
             spriteBatch.DrawString(font, "Back", new Vector2(920, 600), Color.White);
-            string ok = " ";
+            string nextPage = " ";
             if (showControls)
-                ok = "Objectives";
+                nextPage = "Objectives";
             else
-                ok = "Controls";
+                nextPage = "Controls";
             // The label beside the Y button names the page Y switches to, not the page currently
             // shown.
-            spriteBatch.DrawString(font, ok, new Vector2(230, 600), Color.White);
+            spriteBatch.DrawString(font, nextPage, new Vector2(230, 600), Color.White);
             // draw them buttons
             if (showControls == true)
             #region Controls Screen

@@ -26,12 +26,12 @@ namespace Red_Ring_Of_Death
         public void Draw(SpriteBatch spriteBatch)
         {
             // The filled height is a share of the texture height; at 50 health a 200-pixel texture
-            // shows 100 pixels. This is a height despite the name.
-            int currentHealthWidth = (int)(texture.Height * (currentHealth / 100d));
-            // The source rectangle takes the bottom currentHealthWidth rows, so the bar empties
+            // shows 100 pixels.
+            int currentHealthHeight = (int)(texture.Height * (currentHealth / 100d));
+            // The source rectangle takes the bottom currentHealthHeight rows, so the bar empties
             // from the top.
-            spriteBatch.Draw(texture, new Rectangle((int)healthBarPosition.X, (int)healthBarPosition.Y, texture.Width, currentHealthWidth), new Rectangle(0, texture.Height - currentHealthWidth, texture.Width, currentHealthWidth),
-                Color.White, 0f, new Vector2(0, currentHealthWidth), SpriteEffects.None, 0);
+            spriteBatch.Draw(texture, new Rectangle((int)healthBarPosition.X, (int)healthBarPosition.Y, texture.Width, currentHealthHeight), new Rectangle(0, texture.Height - currentHealthHeight, texture.Width, currentHealthHeight),
+                Color.White, 0f, new Vector2(0, currentHealthHeight), SpriteEffects.None, 0);
         }
     }
 }

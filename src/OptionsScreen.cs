@@ -36,10 +36,8 @@ namespace Red_Ring_Of_Death
             // set Entries OptionLeft & OptionRight
             soundFxVolumeMenuEntry.OptionLeft += new EventHandler<EventArgs>(SoundFxOptionLeft);
             soundFxVolumeMenuEntry.OptionRight += new EventHandler<EventArgs>(SoundFxOptionRight);
-            // The music handlers are swapped by name: MusicOptionRight lowers and MusicOptionLeft
-            // raises, so left still lowers and right raises, as for sound effects.
-            musicVolumeMenuEntry.OptionLeft += new EventHandler<EventArgs>(MusicOptionRight);
-            musicVolumeMenuEntry.OptionRight += new EventHandler<EventArgs>(MusicOptionLeft);
+            musicVolumeMenuEntry.OptionLeft += new EventHandler<EventArgs>(MusicOptionLeft);
+            musicVolumeMenuEntry.OptionRight += new EventHandler<EventArgs>(MusicOptionRight);
             
             // this applies changes
             MenuEntries.Add(soundFxVolumeMenuEntry);
@@ -99,7 +97,7 @@ namespace Red_Ring_Of_Death
             soundFxtemp = soundFxVolume;
             SoundManager.SetSoundFXVolume(soundFxVolume / 100.0f);
         }
-        void MusicOptionRight(object sender, EventArgs e)
+        void MusicOptionLeft(object sender, EventArgs e)
         {
             if (musicVolume != 0)
                 SoundManager.PlayCue("MenuLeftRight");
@@ -107,7 +105,7 @@ namespace Red_Ring_Of_Death
             musicFxtemp = musicVolume;
             SoundManager.SetMusicVolume(musicVolume / 100.0f);
         }
-        void MusicOptionLeft(object sender, EventArgs e)
+        void MusicOptionRight(object sender, EventArgs e)
         {
             if (musicVolume != 100)
                 SoundManager.PlayCue("MenuLeftRight");

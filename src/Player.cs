@@ -368,26 +368,26 @@ namespace Red_Ring_Of_Death
         /// </summary>
         private float repositionCamera()
         {
-            int tempX = (int)TileEngine.Camera.WorldToScreen(worldLocation).Y;
+            int screenY = (int)TileEngine.Camera.WorldToScreen(worldLocation).Y;
 
-            float tempPosX = TileEngine.Camera.Position.Y;
-            float tempPosP = 0f;
+            float oldCameraY = TileEngine.Camera.Position.Y;
+            float cameraShift = 0f;
             
-            if (tempX < TileEngine.Camera.ViewPort.Height - 480)
+            if (screenY < TileEngine.Camera.ViewPort.Height - 480)
             {
-                TileEngine.Camera.Move(new Vector2(0, tempX - (TileEngine.Camera.ViewPort.Height - 480)));
-                float newTempPosY = TileEngine.Camera.Position.Y;
+                TileEngine.Camera.Move(new Vector2(0, screenY - (TileEngine.Camera.ViewPort.Height - 480)));
+                float newCameraY = TileEngine.Camera.Position.Y;
                 // The shift is measured from the camera's position before and after, not from the
                 // requested amount.
-                tempPosP = newTempPosY - tempPosX;
+                cameraShift = newCameraY - oldCameraY;
             }
-            if (tempX > TileEngine.Camera.ViewPort.Height - 408)
+            if (screenY > TileEngine.Camera.ViewPort.Height - 408)
             {
-                TileEngine.Camera.Move(new Vector2(0, tempX - (TileEngine.Camera.ViewPort.Height - 408)));
-                float newTempPosY = TileEngine.Camera.Position.Y;
-                tempPosP = newTempPosY - tempPosX;
+                TileEngine.Camera.Move(new Vector2(0, screenY - (TileEngine.Camera.ViewPort.Height - 408)));
+                float newCameraY = TileEngine.Camera.Position.Y;
+                cameraShift = newCameraY - oldCameraY;
             }
-            return tempPosP;
+            return cameraShift;
         }
 
         /// <summary>

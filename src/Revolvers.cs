@@ -94,13 +94,13 @@ namespace Red_Ring_Of_Death
         {
             float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
 
-            Vector2 FlyeVector = new Vector2(1, 0);
+            Vector2 flyVector = new Vector2(1, 0);
             // Horizontal velocity is rebuilt every frame from direction and flySpeed.
             velocity = new Vector2(0, velocity.Y);
 
             if (movingRight == false)
             {
-                FlyeVector = new Vector2(-1, 0);
+                flyVector = new Vector2(-1, 0);
                 flySpeed = 300f;
             }
 
@@ -117,8 +117,8 @@ namespace Red_Ring_Of_Death
                 flySpeed = 300f;
             }
 
-            FlyeVector *= flySpeed;
-            velocity += FlyeVector;
+            flyVector *= flySpeed;
+            velocity += flyVector;
             // Added on every update until changed, so the offset must be a per-frame shift, not a
             // total.
             worldLocation.Y += revolverOffset;

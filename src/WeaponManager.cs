@@ -66,9 +66,9 @@ namespace Red_Ring_Of_Death
 
         private static void AddShot(Vector2 location, Vector2 velocity)
         {
-            Bullet steroidShot = new Bullet(BulletTexture, 32, "fire", location, velocity, 1200.0f, 280.0f);
-            steroidShot.RotateTo(velocity);
-            Shots.Add(steroidShot);
+            Bullet newShot = new Bullet(BulletTexture, 32, "fire", location, velocity, 1200.0f, 280.0f);
+            newShot.RotateTo(velocity);
+            Shots.Add(newShot);
         }
 
         private static void checkWeaponUpgradeExpire(float elapsed)
