@@ -53,7 +53,7 @@ namespace Red_Ring_Of_Death
 
             CollisionRectangle = new Rectangle(4, 2, 40, 44);
 
-            worldLocation = new Vector2(cellX * 48, cellY * 48);
+            worldLocation = new Vector2(cellX * TileEngine.Tile.Width, cellY * TileEngine.Tile.Height);
 
             enabled = true;
             codeBasedBlocks = false;

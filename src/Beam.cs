@@ -23,7 +23,7 @@ namespace Red_Ring_Of_Death
             CollisionRectangle = new Rectangle(0, 0, 48, 720);
 
             // The top of the beam is at this cell, and it extends 720 px (15 cells) downward.
-            worldLocation = new Vector2(cellX * 48, cellY * 48);
+            worldLocation = new Vector2(cellX * Tile.Width, cellY * Tile.Height);
 
             enabled = true;
             

@@ -2,6 +2,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
+using TileEngine;
 
 namespace Red_Ring_Of_Death
 {
@@ -36,7 +37,7 @@ namespace Red_Ring_Of_Death
             frameHeight = 96; // height of frame
             frameWidth = 96; // width of frame
             CollisionRectangle = new Rectangle(7, 7, 82, 82); // collision detection
-            worldLocation = new Vector2(cellX * 48,cellY * 48); // worldlocation 
+            worldLocation = new Vector2(cellX * Tile.Width, cellY * Tile.Height); // worldlocation 
             enabled = true;  // turns the entity on
             
             //If true, the NPCs will use code to avoid falling into holes

@@ -31,7 +31,7 @@ namespace Red_Ring_Of_Death
             // A narrow 16 px hitbox centred in the 48 px frame, running almost the full height.
             CollisionRectangle = new Rectangle(16, 1, 16, 46);
 
-            worldLocation = new Vector2(cellX * 48, cellY * 48);
+            worldLocation = new Vector2(cellX * Tile.Width, cellY * Tile.Height);
 
             enabled = true;
             

@@ -22,7 +22,7 @@ namespace Red_Ring_Of_Death
             frameWidth = 48;
             CollisionRectangle = new Rectangle(2, 2, 44, 44);
 
-            worldLocation = new Vector2(cellX * 48, cellY * 48);
+            worldLocation = new Vector2(cellX * Tile.Width, cellY * Tile.Height);
 
             enabled = true;
             

@@ -36,7 +36,7 @@ namespace Red_Ring_Of_Death
             frameHeight = 48;   // height of frame, has to be set to calculate collisions(hitboxes) correctly and be fluid
             frameWidth = 48;  // width of the frame has to be set to calculate collisions correctly and be fluid
             CollisionRectangle = new Rectangle(4, 4, 40, 40);  // sets a collision rectangle to determine when something has collided with(hitbox of entity) something
-            worldLocation = new Vector2(cellX * 48, cellY * 48);  // the world location is set from the cell position
+            worldLocation = new Vector2(cellX * Tile.Width, cellY * Tile.Height);  // the world location is set from the cell position
             
             enabled = true;   // turn the flyer on
 

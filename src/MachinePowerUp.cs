@@ -22,8 +22,8 @@ namespace Red_Ring_Of_Death
         public MachinePowerUp(ContentManager content, int cellX, int cellY)
         {
             // Converts cells to pixels with 48-pixel tiles, so cell (3, 2) sits at (144, 96).
-            worldLocation.X = 48 * cellX;
-            worldLocation.Y = 48 * cellY;
+            worldLocation.X = Tile.Width * cellX;
+            worldLocation.Y = Tile.Height * cellY;
 
             frameWidth = 48;
             frameHeight = 48;

@@ -162,7 +162,7 @@ namespace Red_Ring_Of_Death
             CollisionRectangle = new Rectangle(8, 2, 32, 44);
 
             // Cell coordinates are converted to world pixels on a 48 pixel tile grid.
-            worldLocation = new Vector2(cellX * 48, cellY * 48);
+            worldLocation = new Vector2(cellX * TileEngine.Tile.Width, cellY * TileEngine.Tile.Height);
 
             enabled = true;
             codeBasedBlocks = false;

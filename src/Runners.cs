@@ -1,6 +1,7 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
+using TileEngine;
 
 namespace Red_Ring_Of_Death
 {
@@ -27,7 +28,7 @@ namespace Red_Ring_Of_Death
 
             // Cell coordinates are converted to world pixels with 48-pixel cells, for example cell
             // (3, 2) becomes (144, 96).
-            worldLocation = new Vector2(cellX * 48, cellY * 48);
+            worldLocation = new Vector2(cellX * Tile.Width, cellY * Tile.Height);
             enabled = true;
             codeBasedBlocks = true;
             flyer = false;

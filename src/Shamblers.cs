@@ -1,6 +1,7 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
+using TileEngine;
 
 namespace Red_Ring_Of_Death
 {
@@ -23,7 +24,7 @@ namespace Red_Ring_Of_Death
             frameHeight = 48; // height of frame
             frameWidth = 48; // width of frame
             CollisionRectangle = new Rectangle(6, 6, 36, 42); // collision detection
-            worldLocation = new Vector2(cellX * 48, cellY * 48); // worldlocation
+            worldLocation = new Vector2(cellX * Tile.Width, cellY * Tile.Height); // worldlocation
             enabled = true;  // turns the entity on
 
             //If true, the NPCs will use code to avoid falling into holes

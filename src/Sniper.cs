@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework;
+using TileEngine;
 
 
 namespace Red_Ring_Of_Death
@@ -40,7 +41,7 @@ namespace Red_Ring_Of_Death
             frameHeight = 96;
             frameWidth = 96;
             CollisionRectangle = new Rectangle(20, 4, 56, 88);
-            worldLocation = new Vector2(cellX * 48, cellY * 48);
+            worldLocation = new Vector2(cellX * Tile.Width, cellY * Tile.Height);
             enabled = true;
             //If true, the NPCs will use code to avoid falling into holes
             //If false, you will have to place extra blocks directly below the hole to block it

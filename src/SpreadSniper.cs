@@ -52,7 +52,7 @@ namespace Red_Ring_Of_Death
             CollisionRectangle = new Rectangle(20, 4, 56, 88);
 
             // Cells are 48 px square, so cell (3, 2) places the top-left at (144, 96).
-            worldLocation = new Vector2(cellX * 48, cellY * 48);
+            worldLocation = new Vector2(cellX * Tile.Width, cellY * Tile.Height);
 
             enabled = true;
             codeBasedBlocks = false;
