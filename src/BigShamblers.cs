@@ -14,7 +14,7 @@ namespace Red_Ring_Of_Death
 
         Vector2 fallSpeed = new Vector2(0.0f, 20.0f);
         float walkSpeed = 90.0f;
-        bool facingLeft = true; // default facing direction, to be facing left
+        bool facingRight = true; // default facing direction, to be facing right
         public int hitPoints; // amount of hitpoints
 
         public float WalkSpeed
@@ -60,9 +60,7 @@ namespace Red_Ring_Of_Death
             velocity = new Vector2(0, velocity.Y);
             Vector2 direction = new Vector2(-1, 0);
             flipped = true;
-            // Despite the name, facingLeft true moves toward positive X unflipped; false moves
-            // toward negative X flipped.
-            if (facingLeft)
+            if (facingRight)
             {
                 direction = new Vector2(1, 0);
                 flipped = false;
@@ -76,7 +74,7 @@ namespace Red_Ring_Of_Death
             // Exact equality on both axes: if blocked sideways but still moving vertically, it
             // does not turn.
             if (previousLocation == worldLocation)
-                facingLeft = !facingLeft;
+                facingRight = !facingRight;
 
 
         }

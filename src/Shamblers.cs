@@ -13,7 +13,7 @@ namespace Red_Ring_Of_Death
     {
         Vector2 fallSpeed = new Vector2(0.0f, 20.0f);
         float walkSpeed = 60.0f;
-        bool facingLeft = true; // default facing direction, to be facing left
+        bool facingRight = true; // default facing direction, to be facing right
 
         public Shamblers(ContentManager content, int cellX, int cellY)
         {
@@ -44,9 +44,7 @@ namespace Red_Ring_Of_Death
             velocity = new Vector2(0, velocity.Y);
             Vector2 direction = new Vector2(-1, 0);
             flipped = true;
-            // As in BigShamblers, facingLeft true moves toward positive X unflipped; false moves
-            // toward negative X flipped.
-            if (facingLeft)
+            if (facingRight)
             {
                 direction = new Vector2(1, 0);
                 flipped = false;
@@ -58,7 +56,7 @@ namespace Red_Ring_Of_Death
             base.Update(gameTime);
 
             if (previousLocation == worldLocation)
-                facingLeft = !facingLeft;
+                facingRight = !facingRight;
         }
     }
 }
